@@ -93,7 +93,7 @@ public class Anfitrion {
 			bool tocable = g.GetComponent<Collider2D>() != null;
 			if(!string.IsNullOrEmpty(t) || (s && s.sprite) || tocable){
 				Console.WriteLine("  " + g.name + (string.IsNullOrEmpty(t) ? "" : " \"" + t.Replace("\n", " / ") + "\"")
-					+ (s && s.sprite ? " [" + s.sprite.name + "]" : "") + (tocable ? " (tap)" : ""));
+					+ (s && s.sprite ? " [" + s.sprite.name + "]" : "") + (tocable ? " (tap at " + g.transform.position.x.ToString("0.##", CultureInfo.InvariantCulture) + ", " + g.transform.position.y.ToString("0.##", CultureInfo.InvariantCulture) + ")" : ""));
 			}
 		}
 	}
@@ -319,7 +319,7 @@ public class Anfitrion {
 	static void ayuda (GameObject ayudas, string nombre, string tipo, float x) {
 		GameObject b = boton(nombre, ayudas, x, 0, 1.5f, 1, "BloqueAyuda");
 		b.AddComponent<BloqueAyuda>().tipoAyuda = tipo;
-		figura("fondoAyuda", b, 0, 0).AddComponent<Animation>();
+		clips(figura("fondoAyuda", b, 0, 0), "ayuda");
 		malla("Numero", b, 0.5f, -0.4f);
 	}
 
@@ -357,7 +357,15 @@ public class Anfitrion {
 		Motor.RegistrarPrefab(store);
 
 		Motor.RegistrarPrefab(popup("PopupSalir", "PopupSalir", "¿Deseas salir?"));
-		Motor.RegistrarPrefab(popup("Pausa", "PopupSettings", "Opciones"));
+		GameObject pausa = popup("Pausa", "PopupSettings", "Opciones");
+		botonera(pausa, 1);
+		Motor.RegistrarPrefab(pausa);
+
+		GameObject stats = objeto("Stats", null, 20, 0);
+		stats.AddComponent<ControladorStats>().sonidoGenerico = sonido("sonidoBoton");
+		malla("Resultado", stats, 0, 1);
+		boton("CerrarStats", stats, 0, -2, 2, 1);
+		Motor.RegistrarPrefab(stats);
 
 		GameObject fondoNegro = figura("fondoNegro", null, 20, 0);
 		fondoNegro.AddComponent<FondoNegro>();

@@ -494,8 +494,8 @@ public class ControladorJuego : MonoBehaviour {
 	void tiempoCompleto(){
 		GameManager.jugando = false;
 		rc=false;
-		// A time-out costs the same as a wrong answer, but no clamp is applied here.
-		GameManager.puntaje -= int.Parse(GameManager.puntajePregunta);
+		// A time-out costs the same as a wrong answer, and the score stays within 0..1000000.
+		GameManager.puntaje = Mathf.Clamp(GameManager.puntaje - int.Parse(GameManager.puntajePregunta), 0, 1000000);
 		ControladorBonus.contador = 0;
 		
 		GameObject[] bloquesRespuesta = GameObject.FindGameObjectsWithTag("BloqueRespuesta");
@@ -591,7 +591,7 @@ public class ControladorJuego : MonoBehaviour {
 			else{
 				puntajeGanadoCartel.GetComponent<TextMesh>().text="0";
 			}
-			if(GameManager.sonidos == 1){
+			if(GameManager.vibracion == 1){
 				Handheld.Vibrate();
 			}
 			

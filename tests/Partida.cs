@@ -17,6 +17,9 @@ public class Partida : IDisposable {
 
 	public Partida (string url = null) {
 		Console.SetOut(salida);
+		// A new process of the game starts with these statics as declared; nothing in the game resets them.
+		GameManager.popup = false;
+		ControladorBonus.contador = 0;
 		servidor = url == null ? new ServidorJuego() : null;
 		anfitrion = new Anfitrion(url ?? servidor.url);
 	}

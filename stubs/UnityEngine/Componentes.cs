@@ -32,7 +32,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool Play() { return Play(clip); }
+		public bool Play() { return clip != null && Play(clip); }
 
 		public bool Play(string animation) {
 			AnimationState s = this[animation];

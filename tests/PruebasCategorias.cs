@@ -1,0 +1,79 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PruebasCategorias {
+
+	static float contenedor () {
+		return GameObject.Find("Contenedor").transform.position.y;
+	}
+
+	[Fact]
+	public void laListaMuestraCadaCategoriaYUnToqueComienzaLaRonda () {
+		using(Partida p = new Partida()){
+			p.titulo();
+			string lista = p.correr("tap BotonJugar", "wait 3", "look");
+			Assert.Contains("Nombre \"Clasicos\"", lista);
+			Assert.Contains("Nombre \"Ciencia ficcion\"", lista);
+			Assert.Contains("porcentajeCategoria \"0%\"", lista);
+			p.correr("back", "wait 1");
+			Assert.Equal(0, Camera.main.transform.position.x);
+			p.correr("tap BotonJugar", "wait 3", "tap Animadas", "wait 4");
+			Assert.Equal(20, Camera.main.transform.position.x);
+			Assert.Equal("2", GameManager.categoriaActual);
+			Assert.Equal("10", GameManager.puntajePregunta);
+			Assert.Equal(20, Camera.main.GetComponent<RecuperarDatos>().preguntas.Count);
+			Assert.Contains("CartelAccion [cartelComenzar]", p.correr("look"));
+		}
+	}
+
+	[Fact]
+	public void arrastrarNoAbreLaCategoriaYElImpulsoQuedaEntreLosLimites () {
+		using(Partida p = new Partida()){
+			p.titulo();
+			p.correr("tap BotonJugar", "wait 3");
+			Assert.Equal(4, contenedor(), 3);
+			p.correr("drag Clasicos 1");
+			Assert.Equal(5, contenedor(), 3);
+			p.correr("wait 3");
+			Assert.Equal(7, contenedor(), 3);
+			p.correr("drag Animadas -2");
+			Assert.Equal(5, contenedor(), 3);
+			p.correr("wait 3");
+			Assert.Equal(4, contenedor(), 3);
+			Assert.Equal(10, Camera.main.transform.position.x);
+			Assert.Equal(string.Empty, GameManager.categoriaActual);
+		}
+	}
+
+	[Fact]
+	public void unaDescargaFallidaMuestraElErrorYCerrarloVuelveAlTitulo () {
+		string url;
+		using(ServidorJuego cerrado = new ServidorJuego()){
+			url = cerrado.url;
+		}
+		using(Partida p = new Partida(url)){
+			p.titulo();
+			Assert.Contains("Texto \"Error de conexion\"", p.correr("tap BotonJugar", "wait 3", "look"));
+			p.correr("tap CerrarError", "wait 2");
+			Assert.Null(GameObject.Find("Error"));
+			Assert.Equal(0, Camera.main.transform.position.x);
+		}
+	}
+
+	[Fact]
+	public void elHistorialDePreguntasSeBorraPasadasTrescientasYCuandoElServidorLoPide () {
+		using(Partida p = new Partida()){
+			PlayerPrefs.SetString("preguntas_1", string.Join(";", Enumerable.Range(1000, 301)));
+			p.ronda();
+			Assert.Equal(string.Empty, PlayerPrefs.GetString("preguntas_1"));
+			p.pregunta();
+			string primera = PlayerPrefs.GetString("preguntas_1");
+			Assert.Matches("^1[0-2][0-9]$", primera);
+			string todas = string.Join(";", Enumerable.Range(101, 20));
+			PlayerPrefs.SetString("preguntas_1", todas);
+			p.correr("wait 16", "back", "wait 1", "tap botonSalir", "wait 2", "tap BotonJugar", "wait 3", "tap Clasicos", "wait 4");
+			Assert.Equal(string.Empty, PlayerPrefs.GetString("preguntas_1"));
+		}
+	}
+}
