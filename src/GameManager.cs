@@ -75,6 +75,9 @@ public class GameManager : MonoBehaviour {
 		// Clamps the stored score to the range 0 to 1,000,000; coins are loaded without any bound.
 		puntaje = Mathf.Clamp(PlayerPrefs.GetInt("puntaje"), 0, 1000000);
 		monedas = PlayerPrefs.GetInt("monedas");
+		ayudaPista = PlayerPrefs.GetInt("ayuda_pista");
+		ayuda50 = PlayerPrefs.GetInt("ayuda_50");
+		ayudaComodin = PlayerPrefs.GetInt("ayuda_comodin");
 
 		logueado = false;
 

@@ -63,6 +63,7 @@ public class ControladorPopupSalir : MonoBehaviour {
 				ControladorBonus.contador = 0;
 			}
 			GameManager.clickHabilitado = true;	
+			GameManager.popup = false;
 			Destroy(gameObject);
 		}
 	}
