@@ -64,6 +64,8 @@ public class ControladorJuego : MonoBehaviour {
 		textoPregunta = GameObject.Find("TextoPregunta").guiText;
 		img.SetActive(false);
 		ayudas = GameObject.Find("Ayudas");
+		bannerFace = GameObject.Find("BannerFace");
+		cargandoFace = GameObject.Find("CargandoFace");
 	}
 	
 	
@@ -219,6 +221,7 @@ public class ControladorJuego : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		GameManager.jugando = false;		
+		FB.Init(SetInit, OnHideUnity, null);
 		// Draws the earned-points labels on the SuperGUI layer with order 10, so they stay above
 		// the sprites below them.
 		puntajeGanadoCartel.renderer.sortingLayerName = "SuperGUI";
@@ -673,6 +676,7 @@ public class ControladorJuego : MonoBehaviour {
 		// Answers are accepted only after one more block clip length.
 		yield return new WaitForSeconds(bloquesRespuesta[0].animation["bloqueRespuesta"].length);
 		GameManager.jugando = true;
+		StartCoroutine(TakeScreenshot());
 	}
 	
 	void mostrarPregunta(){

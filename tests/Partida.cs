@@ -20,6 +20,7 @@ public class Partida : IDisposable {
 		// A new process of the game starts with these statics as declared; nothing in the game resets them.
 		GameManager.popup = false;
 		ControladorBonus.contador = 0;
+		FB.Logout();
 		servidor = url == null ? new ServidorJuego() : null;
 		anfitrion = new Anfitrion(url ?? servidor.url);
 	}
