@@ -93,7 +93,7 @@ public class Anfitrion {
 			bool tocable = g.GetComponent<Collider2D>() != null;
 			if(!string.IsNullOrEmpty(t) || (s && s.sprite) || tocable){
 				Console.WriteLine("  " + g.name + (string.IsNullOrEmpty(t) ? "" : " \"" + t.Replace("\n", " / ") + "\"")
-					+ (s && s.sprite ? " [" + s.sprite.name + "]" : "") + (tocable ? " (tap at " + g.transform.position.x.ToString("0.##", CultureInfo.InvariantCulture) + ", " + g.transform.position.y.ToString("0.##", CultureInfo.InvariantCulture) + ")" : ""));
+					+ (s && s.sprite ? " [" + (s.sprite.name ?? "picture") + "]" : "") + (tocable ? " (tap at " + g.transform.position.x.ToString("0.##", CultureInfo.InvariantCulture) + ", " + g.transform.position.y.ToString("0.##", CultureInfo.InvariantCulture) + ")" : ""));
 			}
 		}
 	}
@@ -203,6 +203,8 @@ public class Anfitrion {
 
 	GameObject moduloApps () {
 		GameObject m = objeto("Apps", null, -10, 0);
+		m.AddComponent<ControladorApps>();
+		malla("Titulo", m, 0, 4.5f, "Mas juegos");
 		return m;
 	}
 
@@ -385,6 +387,11 @@ public class Anfitrion {
 		GameObject bonusMega = figura("BonusMega", null, 0, 0, 3, 2);
 		bonusMega.AddComponent<BonusHandler>();
 		Motor.RegistrarPrefab(bonusMega);
+
+		GameObject app = boton("BloqueApp", null, 0, 0, 6, 1.5f);
+		figura("Thumb", app, -2.2f, 0, 1.2f, 1.2f);
+		malla("Nombre", app, 0.5f, 0);
+		Motor.RegistrarPrefab(app);
 
 		GameObject alerta = malla("Alerta", null, 20, 2);
 		alerta.AddComponent<Alerta>();

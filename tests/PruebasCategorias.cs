@@ -72,7 +72,7 @@ public class PruebasCategorias {
 			Assert.Matches("^1[0-2][0-9]$", primera);
 			string todas = string.Join(";", Enumerable.Range(101, 20));
 			PlayerPrefs.SetString("preguntas_1", todas);
-			p.correr("wait 16", "back", "wait 1", "tap botonSalir", "wait 2", "tap BotonJugar", "wait 3", "tap Clasicos", "wait 4");
+			p.correr("back", "wait 1", "tap botonSalir", "wait 2", "tap BotonJugar", "wait 3", "tap Clasicos", "wait 4");
 			Assert.Equal(string.Empty, PlayerPrefs.GetString("preguntas_1"));
 		}
 	}

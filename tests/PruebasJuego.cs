@@ -32,7 +32,7 @@ public class PruebasJuego {
 			Assert.Equal(0, GameManager.puntaje);
 			p.correr("wait 1");
 			p.pregunta();
-			Assert.Contains("Mensaje [cartelTiempo]", p.correr("wait 16", "look"));
+			Assert.Contains("Mensaje [cartelTiempo]", p.correr("wait " + (GameManager.tiempoRespuesta + 1), "look"));
 			Assert.Equal("0", texto("Contador"));
 			p.correr("wait 3");
 			for(int i = 3; i < 20; i++){
@@ -151,7 +151,7 @@ public class PruebasJuego {
 			p.responder(true);
 			Assert.Equal(1000000, GameManager.puntaje);
 			p.pregunta();
-			p.correr("wait 19");
+			p.correr("wait " + (GameManager.tiempoRespuesta + 4));
 			Assert.Equal(1000000 - 20, GameManager.puntaje);
 			p.pregunta();
 			GameManager.puntaje = 0;
@@ -159,7 +159,7 @@ public class PruebasJuego {
 			p.correr("wait 4");
 			Assert.Equal(0, GameManager.puntaje);
 			p.pregunta();
-			p.correr("wait 19");
+			p.correr("wait " + (GameManager.tiempoRespuesta + 4));
 			Assert.Equal(0, GameManager.puntaje);
 		}
 	}

@@ -25,6 +25,10 @@ public class PruebasPresentacion {
 			Assert.Equal(10, Camera.main.transform.position.x);
 			p.correr("back", "wait 1");
 			Assert.Equal(0, Camera.main.transform.position.x);
+			p.correr("tap BotonMasJuegos", "wait 2");
+			Assert.Equal(-10, Camera.main.transform.position.x);
+			p.correr("back", "wait 1");
+			Assert.Equal(0, Camera.main.transform.position.x);
 			Assert.Contains("quit", p.correr("tap BotonCerrarJuego", "wait 2"));
 			Assert.True(Motor.salir);
 		}
@@ -87,6 +91,19 @@ public class PruebasPresentacion {
 			Assert.Contains("botonMusicaOn [musicaOff]", p.correr("look"));
 			Assert.Contains("music: play musicaPresentacion", p.correr("tap botonMusicaOn", "wait 1"));
 			Assert.Equal(1, PlayerPrefs.GetInt("musica"));
+		}
+	}
+
+	[Fact]
+	public void masJuegosListaLasAppsDelServidorYAbreSuDireccion () {
+		using(Partida p = new Partida()){
+			p.titulo();
+			string lista = p.correr("tap BotonMasJuegos", "wait 3", "look");
+			Assert.Contains("Nombre \"Adivina el Actor\"", lista);
+			Assert.Contains("Nombre \"Trivia Musical\"", lista);
+			Assert.Contains("open URL: market://details?id=com.ejemplo.musica", p.correr("tap Trivia Musical", "wait 1"));
+			p.correr("back", "wait 1");
+			Assert.Equal(0, Camera.main.transform.position.x);
 		}
 	}
 }
