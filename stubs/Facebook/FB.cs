@@ -4,7 +4,7 @@ using System;
 using UnityEngine;
 
 namespace Facebook {
-	public enum HttpMethod { GET, POST }
+	public enum HttpMethod { POST }
 }
 
 // The game imports this namespace and calls nothing in it.
@@ -14,7 +14,6 @@ namespace Facebook.MiniJSON {
 
 public class FBResult {
 	public string Error { get; internal set; }
-	public string Text { get; internal set; }
 	public Texture2D Texture { get; internal set; }
 }
 
@@ -42,6 +41,6 @@ public static class FB {
 		formData.binarios.TryGetValue("image", out imagen);
 		bool png = imagen != null && imagen.Length > 8 && imagen[1] == 'P' && imagen[2] == 'N' && imagen[3] == 'G';
 		Console.WriteLine("facebook: " + method + " " + query + " with " + (png ? "a PNG of " : "") + (imagen == null ? 0 : imagen.Length) + " bytes" + (ErrorDePublicacion == null ? "" : ", refused"));
-		callback(ErrorDePublicacion == null ? new FBResult { Text = "{\"id\":\"1\"}" } : new FBResult { Error = ErrorDePublicacion });
+		callback(ErrorDePublicacion == null ? new FBResult() : new FBResult { Error = ErrorDePublicacion });
 	}
 }

@@ -58,7 +58,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return (Transform) componentes[0]; } }
-		public bool activeSelf { get { return activo; } }
 		public bool activeInHierarchy {
 			get { return activo && (transform.parent == null ? enEscena : transform.parent.gameObject.activeInHierarchy); }
 		}
