@@ -51,7 +51,7 @@ public class Anfitrion {
 		}
 	}
 
-	public void esperar (float segundos) {
+	void esperar (float segundos) {
 		float fin = Time.time + segundos;
 		while(Time.time < fin - 0.001f && !Motor.salir){
 			Motor.Cuadro(sinToques);

@@ -73,7 +73,7 @@ namespace UnityEngine {
 
 	public enum KeyCode { Escape }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
 	public enum TextureFormat { RGB24 }
 
