@@ -69,7 +69,7 @@ public class PruebasPresentacion {
 			p.titulo();
 			p.correr("tap BotonLogin", "wait 1");
 			string salida = p.correr("tap BotonRate", "wait 1", "tap BotonLogros", "wait 1", "tap BotonRanking", "wait 1");
-			Assert.Contains("open URL: market://details?id=com.zalroVan.AdivinaLaPelicula", salida);
+			Assert.Contains("open URL: " + GameManager.urlAndroidStore, salida);
 			Assert.DoesNotContain("achievements", salida);
 			Assert.DoesNotContain("leaderboard", salida);
 			p.correr("tap BotonLogin", "wait 1");
@@ -99,9 +99,9 @@ public class PruebasPresentacion {
 		using(Partida p = new Partida()){
 			p.titulo();
 			string lista = p.correr("tap BotonMasJuegos", "wait 3", "look");
-			Assert.Contains("Nombre \"Adivina el Actor\"", lista);
-			Assert.Contains("Nombre \"Trivia Musical\"", lista);
-			Assert.Contains("open URL: market://details?id=com.ejemplo.musica", p.correr("tap Trivia Musical", "wait 1"));
+			Assert.Contains("Nombre \"App de ejemplo 1\"", lista);
+			Assert.Contains("Nombre \"App de ejemplo 2\"", lista);
+			Assert.Contains("open URL: market://details?id=com.ejemplo.app2", p.correr("tap App de ejemplo 2", "wait 1"));
 			p.correr("back", "wait 1");
 			Assert.Equal(0, Camera.main.transform.position.x);
 		}
