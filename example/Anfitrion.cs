@@ -184,6 +184,7 @@ public class Anfitrion {
 		cc.blanco = Color.white;
 
 		new GameObject("GameManager").AddComponent<GameManager>();
+		new GameObject("PluginController").AddComponent<PluginController>();
 
 		GameObject musica = new GameObject("Musica");
 		AudioSource fuente = musica.AddComponent<AudioSource>();
