@@ -219,9 +219,9 @@ public class ControladorCategorias : MonoBehaviour {
 			// while the list is still being built.
 			bottomY = contenedorMovible.transform.position.y;
 			float temp = padre.position.y - referenciaBottom.transform.position.y;
-			// The top limit is the list height minus the distance from the container down to the
-			// bottom marker, so the last block can scroll up to that marker.
-			topY = altoContenedorCategorias - temp;
+			// The top limit is the start height plus the list height minus the distance from the
+			// container down to the bottom marker, so the last block can scroll up to that marker.
+			topY = bottomY + altoContenedorCategorias - temp;
 		}
 		IEnumerator cargarPreguntas (GameObject o) {
 			if (o.GetComponent<BloqueCategoria> ().habilitada == 1 && botonApretado == false) {

@@ -35,10 +35,10 @@ public class PruebasCategorias {
 			Assert.Equal(4, contenedor(), 3);
 			p.correr("drag Clasicos 1");
 			Assert.Equal(5, contenedor(), 3);
-			p.correr("wait 3");
+			p.correr("wait 3", "drag Ciencia ficcion 5", "wait 3");
+			Assert.Equal(11, contenedor(), 3);
+			p.correr("drag Ciencia ficcion -4");
 			Assert.Equal(7, contenedor(), 3);
-			p.correr("drag Animadas -2");
-			Assert.Equal(5, contenedor(), 3);
 			p.correr("wait 3");
 			Assert.Equal(4, contenedor(), 3);
 			Assert.Equal(10, Camera.main.transform.position.x);
