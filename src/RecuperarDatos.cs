@@ -184,7 +184,8 @@ public class RecuperarDatos : MonoBehaviour {
 
 			}
 
-			check = false;
+			// A failed image keeps check set, so Update shows the error popup.
+			check = error;
 
 		}
 
@@ -260,8 +261,11 @@ public class RecuperarDatos : MonoBehaviour {
 					
 				}
 				
-				moduloApps.SendMessage("inicializar");
-				check = false;
+				if(!error){
+					moduloApps.SendMessage("inicializar");
+				}
+				// A failed thumbnail keeps check set, so Update shows the error popup.
+				check = error;
 
 			}
 

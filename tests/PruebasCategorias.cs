@@ -1,4 +1,8 @@
+using System;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -6,6 +10,27 @@ public class PruebasCategorias {
 
 	static float contenedor () {
 		return GameObject.Find("Contenedor").transform.position.y;
+	}
+
+	// A server whose one question and one app name a picture that it does not have.
+	static HttpListener servidorSinImagenes (string url) {
+		HttpListener s = new HttpListener();
+		s.Prefixes.Add(url);
+		s.Start();
+		Task.Run(() => {
+			while(s.IsListening){
+				HttpListenerContext c;
+				try { c = s.GetContext(); } catch(Exception) { return; }
+				string ruta = c.Request.Url.AbsolutePath;
+				string cuerpo = ruta.EndsWith("categorias") ? "{\"categorias\":[{\"id\":1,\"nombre\":\"Clasicos\",\"puntaje_preguntas\":20}]}"
+					: ruta.EndsWith("preguntas") ? "{\"preguntas\":[{\"img\":\"falta.png\"}],\"borrar\":false}"
+					: ruta.EndsWith("apps") ? "{\"apps\":[{\"nombre\":\"App\",\"url\":\"\",\"img\":\"falta.png\"}]}" : null;
+				c.Response.StatusCode = cuerpo == null ? 404 : 200;
+				if(cuerpo != null) c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(cuerpo));
+				c.Response.Close();
+			}
+		});
+		return s;
 	}
 
 	[Fact]
@@ -58,6 +83,23 @@ public class PruebasCategorias {
 			p.correr("tap CerrarError", "wait 2");
 			Assert.Null(GameObject.Find("Error"));
 			Assert.Equal(0, Camera.main.transform.position.x);
+		}
+	}
+
+	[Fact]
+	public void unaImagenFallidaAlFinalDeLaListaTambienMuestraElError () {
+		string url;
+		using(ServidorJuego libre = new ServidorJuego()){
+			url = libre.url;
+		}
+		using(HttpListener servidor = servidorSinImagenes(url))
+		using(Partida p = new Partida(url)){
+			p.titulo();
+			Assert.Contains("Texto \"Error de conexion\"", p.correr("tap BotonJugar", "wait 3", "tap Clasicos", "wait 4", "look"));
+			Assert.Equal(10, Camera.main.transform.position.x);
+			p.correr("tap CerrarError", "wait 2", "tap BotonMasJuegos", "wait 3");
+			Assert.NotNull(GameObject.Find("Error"));
+			Assert.Null(GameObject.Find("BloqueApp"));
 		}
 	}
 
