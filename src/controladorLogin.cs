@@ -75,6 +75,7 @@ public class ControladorLogin : MonoBehaviour {
 		else{
 			botonJugar.animation.Play("botonJugar");
 			animation.Play("botonJugar");
+			botonMasJuegos.animation.Play("botonJugar");
 		}
 	}
 	

@@ -57,6 +57,10 @@ public class PruebasPresentacion {
 				Assert.False(GameManager.logueado);
 				Assert.Equal(0, PlayerPrefs.GetInt("aceptaLogueo"));
 				Assert.Contains("BotonLogin [login]", p.correr("look"));
+				// The next launch offers no sign-in and reveals the menu buttons, more games too.
+				Motor.CargarEscena("Main");
+				Assert.DoesNotContain("play games", p.correr("wait 1.2"));
+				Assert.True(GameObject.Find("BotonMasJuegos").animation["botonJugar"].normalizedTime > 0);
 			}
 		} finally {
 			PlayGamesPlatform.RechazarIngreso = false;
