@@ -113,7 +113,7 @@ public class ControladorJuego : MonoBehaviour {
 	
 	/// <summary>
 	/// If the player is not signed in, this only asks for a login. LoginCallback then refreshes the
-	/// banner and re-enables taps.
+	/// banner and re-enables taps. With no capture yet, nothing is posted and taps are re-enabled.
 	/// </summary>
 	private IEnumerator publicarCaptura() {
 		if(!botonApretado){
@@ -136,6 +136,9 @@ public class ControladorJuego : MonoBehaviour {
 
 
 			        FB.API("me/photos", Facebook.HttpMethod.POST, Callback, wwwForm);
+				}
+				else{
+					determinarBannerFace();
 				}
 	        }
 	        else{

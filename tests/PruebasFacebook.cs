@@ -34,8 +34,11 @@ public class PruebasFacebook {
 		try {
 			using(Partida p = new Partida()){
 				p.ronda();
+				// Signed in before the first question, a share finds no capture yet and the round goes on.
+				p.correr("tap BannerFace", "wait 1", "tap BannerFace", "wait 1");
 				p.pregunta();
-				string salida = p.correr("tap BannerFace", "wait 1", "tap BannerFace", "wait 0.6", "look");
+				Assert.True(GameManager.jugando);
+				string salida = p.correr("tap BannerFace", "wait 0.6", "look");
 				Assert.Contains("refused", salida);
 				Assert.Contains("Alerta \"Se ha producido un error / al intentar publicar en Facebook / sin conexion\"", salida);
 				Assert.Null(GameObject.Find("BannerFace"));
