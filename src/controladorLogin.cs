@@ -24,7 +24,7 @@ public class ControladorLogin : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Defaults to 1 on first run. It becomes 0 after a sign-out or a failed sign-in, and that
-		// stops determinarAccion from prompting again.
+		// stops determinarAccion from prompting again; a sign-in sets it back to 1.
 		if(!PlayerPrefs.HasKey("aceptaLogueo")) PlayerPrefs.SetInt("aceptaLogueo",1);
 		determinarEstado();
 		clickAutorizado = true;
@@ -91,6 +91,7 @@ public class ControladorLogin : MonoBehaviour {
 	            if (success) {
 					textoEstado.guiText.text = "Perfecto!";
 					GameManager.logueado = true;
+					PlayerPrefs.SetInt("aceptaLogueo",1);
 					Invoke("resetearTexto",2);
 	                determinarEstado();
 	            }
