@@ -59,9 +59,9 @@ public class ControladorSettings : MonoBehaviour {
 			
 			if(pantallaSettings == null){
 				
-				// Divides the speed by timeScale so the button animates at normal rate while the
+				// Sets the speed to 1 / timeScale so the button animates at normal rate while the
 				// game is slowed or paused.
-				o.animation["boton"].speed /= Time.timeScale; 
+				o.animation["boton"].speed = 1 / Time.timeScale; 
 				o.animation.Play("boton");
 				// Multiplying by timeScale makes the scaled wait match the real length of the
 				// sped-up clip.

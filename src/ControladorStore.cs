@@ -94,7 +94,7 @@ public class ControladorStore : MonoBehaviour {
 		
 		if(o.GetComponent<Animation>()){
 
-			o.animation["boton"].speed /= Time.timeScale; 
+			o.animation["boton"].speed = 1 / Time.timeScale; 
 			o.animation.Play("boton");
 			yield return new WaitForSeconds(o.animation["boton"].length * Time.timeScale);
 			

@@ -53,7 +53,7 @@ public class ErrorHandler : MonoBehaviour {
 		
 		ReproducirSonido.sonido(sonidoGenerico, transform.position);
 		
-		o.animation["boton"].speed /= Time.timeScale; 
+		o.animation["boton"].speed = 1 / Time.timeScale; 
 		o.animation.Play("boton");
 		yield return new WaitForSeconds(o.animation["boton"].length * Time.timeScale);
 
