@@ -44,9 +44,7 @@ public class ControladorStore : MonoBehaviour {
 	
 	void Update () {
 
-		// GetKey is true on every frame the key is held, so holding Escape starts cerrarStore
-		// again each frame until the object is destroyed.
-		if(Input.GetKey(KeyCode.Escape)){
+		if(Input.GetKeyDown(KeyCode.Escape)){
 			
 			StartCoroutine(cerrarStore());
 

@@ -33,7 +33,7 @@ namespace UnityEngine {
 		internal static bool cargando;
 		internal static int cuadro;
 		internal static Touch[] toques = new Touch[0];
-		internal static KeyCode[] teclas = new KeyCode[0];
+		internal static KeyCode[] teclas = new KeyCode[0], teclasAntes = new KeyCode[0];
 		static string escenaPendiente;
 
 		public static bool salir;
@@ -91,6 +91,7 @@ namespace UnityEngine {
 		public static void Cuadro(Touch[] toquesDelCuadro, params KeyCode[] teclasDelCuadro) {
 			cuadro++;
 			toques = toquesDelCuadro;
+			teclasAntes = teclas;
 			teclas = teclasDelCuadro;
 			List<MonoBehaviour> scripts = Activos().SelectMany(g => g.componentes.OfType<MonoBehaviour>()).ToList();
 			foreach(MonoBehaviour m in scripts) {

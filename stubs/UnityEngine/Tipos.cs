@@ -87,6 +87,7 @@ namespace UnityEngine {
 		public static int touchCount { get { return Motor.toques.Length; } }
 		public static Touch GetTouch(int index) { return Motor.toques[index]; }
 		public static bool GetKey(KeyCode key) { return Motor.teclas.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return Motor.teclas.Contains(key) && !Motor.teclasAntes.Contains(key); }
 	}
 
 	public class WaitForSeconds {
