@@ -77,7 +77,7 @@ public class RecuperarDatos : MonoBehaviour {
 			
 			print ("Categorias cargadas con exito!");
 			
-			IDictionary objeto =  (IDictionary) mMiniJSON.mJson.Deserialize(www.text);
+			IDictionary objeto =  (IDictionary) Facebook.MiniJSON.Json.Deserialize(www.text);
 			
 			categorias = (IList) objeto["categorias"];
 			
@@ -129,7 +129,7 @@ public class RecuperarDatos : MonoBehaviour {
 			
 		}else{
 
-			IDictionary objeto =  (IDictionary) mMiniJSON.mJson.Deserialize(www.text);
+			IDictionary objeto =  (IDictionary) Facebook.MiniJSON.Json.Deserialize(www.text);
 			
 			preguntas = (IList) objeto["preguntas"];
 			
@@ -218,7 +218,7 @@ public class RecuperarDatos : MonoBehaviour {
 				
 				print ("Apps cargadas con exito!");
 				
-				IDictionary objeto =  (IDictionary) mMiniJSON.mJson.Deserialize(www.text);
+				IDictionary objeto =  (IDictionary) Facebook.MiniJSON.Json.Deserialize(www.text);
 				
 				apps = (IList) objeto["apps"];
 				

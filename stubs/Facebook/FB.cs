@@ -7,11 +7,6 @@ namespace Facebook {
 	public enum HttpMethod { POST }
 }
 
-// The game imports this namespace and calls nothing in it.
-namespace Facebook.MiniJSON {
-	static class Json {}
-}
-
 public class FBResult {
 	public string Error { get; internal set; }
 	public Texture2D Texture { get; internal set; }

@@ -1,12 +1,13 @@
-// Stand-in for the mMiniJSON parser: hands the parsing to System.Text.Json and returns what the callers
-// cast: objects as IDictionary, arrays as IList, strings, numbers (long or double), bool and null.
+// Stand-in for the MiniJSON parser that the Facebook SDK carries: hands the parsing to System.Text.Json
+// and returns what the callers cast: objects as IDictionary, arrays as IList, strings, numbers (long or
+// double), bool and null.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 
-namespace mMiniJSON {
+namespace Facebook.MiniJSON {
 
-	public static class mJson {
+	public static class Json {
 
 		public static object Deserialize(string json) {
 			using(JsonDocument d = JsonDocument.Parse(json)) return Valor(d.RootElement);
