@@ -37,7 +37,7 @@ public class ControladorApps : MonoBehaviour {
 
 		void Update () {
 			if (Input.GetKey (KeyCode.Escape)) {
-				Camera.main.SendMessage ("cambiarCamara", 0);
+				Camera.main.SendMessage ("cambiarCamara", ControladorCamara.POSICION_PRESENTACION);
 			}
 			if (Input.touchCount == 1 && bloquesApps != null) {
 				Touch t = Input.GetTouch (0);

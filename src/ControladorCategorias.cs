@@ -47,7 +47,7 @@ public class ControladorCategorias : MonoBehaviour {
 	
 		void inicializar () {
 			GameObject[] categorias = GameObject.FindGameObjectsWithTag ("BloqueCategoria");
-			this.transform.position = new Vector3 (10, 0, 0);
+			this.transform.position = new Vector3 (ControladorCamara.POSICION_NIVELES, 0, 0);
 			if (categorias.Length == 0) {
 				mostrarCargando ();
 				StartCoroutine (imprimirBloquesCategorias ());
@@ -57,8 +57,8 @@ public class ControladorCategorias : MonoBehaviour {
 		}
 	
 		void Update () {
-			if (Input.GetKey (KeyCode.Escape) && ControladorCamara.POSICION_ACTUAL == 10) {
-				Camera.main.SendMessage ("cambiarCamara", 0);
+			if (Input.GetKey (KeyCode.Escape) && ControladorCamara.POSICION_ACTUAL == ControladorCamara.POSICION_NIVELES) {
+				Camera.main.SendMessage ("cambiarCamara", ControladorCamara.POSICION_PRESENTACION);
 			}
 			float posicionContenedor = 0;
 			float deltaPosicion=0;
@@ -194,7 +194,7 @@ public class ControladorCategorias : MonoBehaviour {
 					int porcentaje = PlayerPrefs.GetInt ("porcentaje_categoria_" + categoria ["id"].ToString ());
 					// Scores of 70 or more use the first sprite and colour in each array, and
 					// lower scores use the second. Both arrays need at least two entries.
-					if (porcentaje >= 70) {
+					if (porcentaje >= GameManager.PORCENTAJE_REQUERIDO) {
 						extra.GetComponent<SpriteRenderer> ().sprite = extras [0];
 						fondoVariable.GetComponent<SpriteRenderer> ().color = coloresPorcentaje [0];
 					} else {
@@ -256,7 +256,7 @@ public class ControladorCategorias : MonoBehaviour {
 		}
 		
 		void comenzarJuego () {
-			Camera.main.SendMessage ("cambiarCamara", 20);
+			Camera.main.SendMessage ("cambiarCamara", ControladorCamara.POSICION_JUEGO);
 		}
 	
 		void mostrarCargando () {

@@ -39,7 +39,7 @@ public class ControladorHeader : MonoBehaviour {
 			{
 				// The stored question number is never updated here, so this label is rewritten
 				// every frame while the two values differ.
-				preguntasRealizadas.guiText.text = GameManager.numeroPregunta+"/"+20;
+				preguntasRealizadas.guiText.text = GameManager.numeroPregunta+"/"+GameManager.PREGUNTAS_POR_RONDA;
 			}
 			
 			if(GameManager.jugando==true && GameManager.tiempoRespuesta>0){

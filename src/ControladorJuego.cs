@@ -308,8 +308,8 @@ public class ControladorJuego : MonoBehaviour {
 	
 	IEnumerator volverCategorias(){
 		// The camera is switched back to position 0 only when it is at position 20.
-		if(ControladorCamara.POSICION_ACTUAL==20){
-			Camera.main.SendMessage("cambiarCamara",0);
+		if(ControladorCamara.POSICION_ACTUAL==ControladorCamara.POSICION_JUEGO){
+			Camera.main.SendMessage("cambiarCamara",ControladorCamara.POSICION_PRESENTACION);
 		}
 		img.SetActive(false);
 		yield return null;
@@ -482,7 +482,7 @@ public class ControladorJuego : MonoBehaviour {
 		
 		// numeroPregunta was already advanced in cargarPregunta, so after the 20th question it
 		// reads 20 and the stats are shown.
-		if(GameManager.numeroPregunta<20){
+		if(GameManager.numeroPregunta<GameManager.PREGUNTAS_POR_RONDA){
 			StartCoroutine(mostrarCartelAccion());
 		}
 		else{
@@ -544,7 +544,7 @@ public class ControladorJuego : MonoBehaviour {
 		mensaje.animation["mensajeRespuesta"].normalizedTime=0;
 		mensaje.animation.Play("mensajeRespuesta");
 		// The result message stays on screen for 2 seconds before it is reversed.
-		yield return new WaitForSeconds(2);
+		yield return new WaitForSeconds(GameManager.DURACION_CARTEL);
 		ayudas.SendMessage("ocultarPista");
 		mensaje.animation["mensajeRespuesta"].speed = -1;
 		mensaje.animation["mensajeRespuesta"].normalizedTime=1;
@@ -585,7 +585,7 @@ public class ControladorJuego : MonoBehaviour {
 			ControladorBonus.contador ++;
 			GameManager.respuestasCorrectas++;
 			
-			GameManager.monedas += 10;
+			GameManager.monedas += GameManager.MONEDAS_POR_PREGUNTA;
 		}
 		else{
 			ReproducirSonido.sonido(sonidoError, transform.position);

@@ -123,7 +123,7 @@ public class ControladorPresentacion : MonoBehaviour {
 
 	 void mostrarApps(){
 		
-		Camera.main.SendMessage("cambiarCamara",-10);
+		Camera.main.SendMessage("cambiarCamara",ControladorCamara.POSICION_APPS);
 		
 	}
 	
@@ -133,7 +133,7 @@ public class ControladorPresentacion : MonoBehaviour {
 	/// </summary>
 	IEnumerator mostrarPantallaNiveles(){
 		
-		Camera.main.SendMessage("cambiarCamara", 10);
+		Camera.main.SendMessage("cambiarCamara", ControladorCamara.POSICION_NIVELES);
 		
 		return null;
 		

@@ -69,7 +69,7 @@ public class ErrorHandler : MonoBehaviour {
 
 		// Sends the camera to position 0 before closing so the camera script starts from a known
 		// position.
-		Camera.main.SendMessage("cambiarCamara", 0); // fuerzo para que no suceda ningun error en el Camera.main que llama ahora
+		Camera.main.SendMessage("cambiarCamara", ControladorCamara.POSICION_PRESENTACION); // fuerzo para que no suceda ningun error en el Camera.main que llama ahora
 
 		// Playing at speed -1 from normalizedTime 1 runs the open clip backwards.
 		animation["popupError"].speed = -1;
