@@ -24,7 +24,7 @@ public class ControladorCategorias : MonoBehaviour {
 		float posicionPrimerTouch=0;
 		float ultimoToque = 0;
 		float posicionContenedorCategorias=0;
-		float velocidadBloqueApps = 0;
+		float velocidadContenedor = 0;
 		float ultimaPosicion = 0;
 		GameObject fondoNegro;
 		//Medidas bloques categorias
@@ -93,7 +93,7 @@ public class ControladorCategorias : MonoBehaviour {
 						contenedorMovible.transform.position = new Vector3 (contenedorMovible.transform.position.x, posicionContenedor, contenedorMovible.transform.position.z);
 						// The per-frame displacement is kept as the fling speed for the frames
 						// after the finger lifts. Dragging upward makes it negative.
-						velocidadBloqueApps = ultimaPosicion - contenedorMovible.transform.position.y;
+						velocidadContenedor = ultimaPosicion - contenedorMovible.transform.position.y;
 					} 
 					//Detectar que el toque termina con el bloque
 				} else if (t.phase == TouchPhase.Ended) {	
@@ -111,21 +111,21 @@ public class ControladorCategorias : MonoBehaviour {
 				// The fling speed is capped at 0.6 units per frame, then drops toward zero by 0.4
 				// units per second without crossing it. A fling at the cap stops after 1.5
 				// seconds.
-				if (velocidadBloqueApps != 0) {
-					velocidadBloqueApps = Mathf.Clamp(velocidadBloqueApps, -0.6f, 0.6f);
-					if(velocidadBloqueApps>0)
+				if (velocidadContenedor != 0) {
+					velocidadContenedor = Mathf.Clamp(velocidadContenedor, -0.6f, 0.6f);
+					if(velocidadContenedor>0)
 					{
-						velocidadBloqueApps= velocidadBloqueApps-(0.4f*Time.deltaTime);
-						velocidadBloqueApps = Mathf.Clamp (velocidadBloqueApps, 0, 100);
+						velocidadContenedor= velocidadContenedor-(0.4f*Time.deltaTime);
+						velocidadContenedor = Mathf.Clamp (velocidadContenedor, 0, 100);
 					
-					}else if(velocidadBloqueApps <0)
+					}else if(velocidadContenedor <0)
 					{
 						
-						velocidadBloqueApps= velocidadBloqueApps+(0.4f*Time.deltaTime);
-						velocidadBloqueApps = Mathf.Clamp (velocidadBloqueApps, -100, 0);
+						velocidadContenedor= velocidadContenedor+(0.4f*Time.deltaTime);
+						velocidadContenedor = Mathf.Clamp (velocidadContenedor, -100, 0);
 					}
 					if (contenedorMovible.transform.position.y >= bottomY && contenedorMovible.transform.position.y <= topY) {
-						posicionContenedor = Mathf.Clamp (contenedorMovible.transform.position.y - (velocidadBloqueApps), bottomY, topY);
+						posicionContenedor = Mathf.Clamp (contenedorMovible.transform.position.y - (velocidadContenedor), bottomY, topY);
 						contenedorMovible.transform.position = new Vector3 (contenedorMovible.transform.position.x, posicionContenedor, contenedorMovible.transform.position.z);
 					}
 				}
@@ -218,10 +218,10 @@ public class ControladorCategorias : MonoBehaviour {
 			// The scroll limits are only set after every block exists, so scrolling stays locked
 			// while the list is still being built.
 			bottomY = contenedorMovible.transform.position.y;
-			float temp = padre.position.y - referenciaBottom.transform.position.y;
+			float distanciaBottom = padre.position.y - referenciaBottom.transform.position.y;
 			// The top limit is the start height plus the list height minus the distance from the
 			// container down to the bottom marker, so the last block can scroll up to that marker.
-			topY = bottomY + altoContenedorCategorias - temp;
+			topY = bottomY + altoContenedorCategorias - distanciaBottom;
 		}
 		IEnumerator cargarPreguntas (GameObject o) {
 			if (o.GetComponent<BloqueCategoria> ().habilitada == 1 && botonApretado == false) {

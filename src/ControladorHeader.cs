@@ -46,9 +46,9 @@ public class ControladorHeader : MonoBehaviour {
 				contadorActual-=Time.deltaTime;
 				// The displayed seconds are cut off toward zero and clamped between zero and the
 				// full time, so the label never shows a negative number.
-				int temp = (int)Mathf.Clamp(contadorActual, 0, GameManager.tiempoRespuesta);
-				contador.guiText.text = temp.ToString();
-				if(temp==0){
+				int segundos = (int)Mathf.Clamp(contadorActual, 0, GameManager.tiempoRespuesta);
+				contador.guiText.text = segundos.ToString();
+				if(segundos==0){
 					// Setting the time to zero stops this block from running again, so the timeout
 					// message is sent only once per question.
 					GameManager.tiempoRespuesta = 0; 
