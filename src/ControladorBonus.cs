@@ -60,7 +60,7 @@ public class ControladorBonus : MonoBehaviour {
 			GameManager.monedas += puntajeBonusSimple;
 
 			//mostramos el paquete de bonus
-			GameObject bonus = Instantiate(Resources.Load("Bonus"),posicionBonus,Quaternion.identity) as GameObject;
+			Instantiate(Resources.Load("Bonus"),posicionBonus,Quaternion.identity);
 			
 			//ocultamos las respuestas
 			moduloJuego.SendMessage("ocultarRespuestas");
@@ -73,7 +73,7 @@ public class ControladorBonus : MonoBehaviour {
 			GameManager.monedas += puntajeBonusMega;
 			
 			//mostramos el paquete de bonus
-			GameObject bonus = Instantiate(Resources.Load("BonusMega"),posicionBonus,Quaternion.identity) as GameObject;
+			Instantiate(Resources.Load("BonusMega"),posicionBonus,Quaternion.identity);
 			
 			//ocultamos las respuestas
 			moduloJuego.SendMessage("ocultarRespuestas");

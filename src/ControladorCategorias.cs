@@ -146,12 +146,12 @@ public class ControladorCategorias : MonoBehaviour {
 			medidasBloque = referencia.GetComponent<SpriteRenderer>().bounds.size; //Obtengo las dimensiones del objeto
 			Destroy (referencia);
 			int i = 0;
-			bloquesCategoria = new GameObject[Camera.main.GetComponent<RecuperarDatos> ().categorias.Count];
+			bloquesCategoria = new GameObject[categorias.Count];
 			Transform padre = contenedorMovible.transform;
 			// The total height covers every block plus its gap. For example, 5 blocks of height
 			// 1.2 with a 0.1 gap give 6.5.
 			altoContenedorCategorias = (medidasBloque.y + separacionEntreBloques) * categorias.Count;
-			foreach (System.Collections.IDictionary categoria in categorias) {
+			foreach (IDictionary categoria in categorias) {
 				int habilitada = 1;
 				bloquesCategoria [i] = Instantiate (Resources.Load ("BloqueCategoria")) as GameObject;
 				if (i == 0) {

@@ -667,9 +667,7 @@ public class ControladorJuego : MonoBehaviour {
 			float porcentaje = 34f;
 			// Font size scales with screen width using integer division. For example, 1080 × 34 /
 			// 800 gives 45.
-			int size = (int)(Screen.width*porcentaje)/800;
-
-			o.guiText.fontSize = (int)Mathf.Round(size);
+			o.guiText.fontSize = (int)(Screen.width*porcentaje)/800;
 
 			
 			i++;
@@ -695,8 +693,7 @@ public class ControladorJuego : MonoBehaviour {
 		}
 		
 		// For a 1080-pixel screen this gives 40 with a picture and 54 without.
-		int size = (int)(Screen.width*porcentaje)/800;
-		textoPregunta.guiText.fontSize = (int)Mathf.Round(size);
+		textoPregunta.fontSize = Screen.width*porcentaje/800;
 		textoPregunta.text = GameManager.preguntaActual;
 	}
 

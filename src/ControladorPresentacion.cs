@@ -20,8 +20,6 @@ public class ControladorPresentacion : MonoBehaviour {
 		
 		botonJugar = transform.FindChild ("BotonJugar").gameObject;
 
-        botonJugar = transform.FindChild("BotonJugar").gameObject;
-
     }
 	
 	

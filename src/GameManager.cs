@@ -132,10 +132,7 @@ public class GameManager : MonoBehaviour {
 		GUIText[] texts = GameObject.FindObjectsOfType<GUIText>();
 		
 		foreach(GUIText t in texts){
-			int s = t.fontSize;
-			int o = (Screen.width * s) / 800;
-			
-			t.fontSize = o;
+			t.fontSize = (Screen.width * t.fontSize) / 800;
 		}
 	}
 

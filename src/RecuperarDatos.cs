@@ -100,7 +100,7 @@ public class RecuperarDatos : MonoBehaviour {
 		// semicolons and sent so the server can skip them.
 		string p = PlayerPrefs.GetString("preguntas_"+cat);
 		print (p);
-		string[] preguntasRepetidas = p.Split(char.Parse(";"));
+		string[] preguntasRepetidas = p.Split(';');
 
 		// After more than 300 stored entries the history is cleared so questions can repeat.
 		if(preguntasRepetidas.Length > GameManager.CANTIDAD_MAXIMA_PREGUNTAS_REPETIDAS){
@@ -161,9 +161,7 @@ public class RecuperarDatos : MonoBehaviour {
 					}else{
 						print ("Imagen cargada con exito");
 						
-						Texture2D t = wwwImg.texture;
-						
-						imagenes[i] = t;
+						imagenes[i] = wwwImg.texture;
 					}
 				}else{
 					imagenes[i] = null;	
@@ -247,9 +245,7 @@ public class RecuperarDatos : MonoBehaviour {
 						}else{
 							print ("Imagen cargada con exito");
 							
-							Texture2D t = www.texture;
-							
-							thumbsApps[i] = t;
+							thumbsApps[i] = www.texture;
 							
 						}
 						
